@@ -200,7 +200,7 @@ public class Inventory : MonoBehaviour {
         {
             if(itemList.Count > 0)
             {
-                float vAxis = 0;
+                float vAxis = Input.GetKeyDown(KeyCode.UpArrow) ? 1 : Input.GetKeyDown(KeyCode.DownArrow) ? -1 : 0;
                 if (vAxis > 0) currentSelectedSlot--;
                 else if (vAxis < 0) currentSelectedSlot++;
 

@@ -60,6 +60,8 @@ public class PlayerControl : MonoBehaviour {
         // GetKeyDown read in FixedUpdate can miss or repeat presses, because physics steps do not
         // line up with frames.
         actionUse = Input.GetKeyDown (KeyCode.E);
+        if (actionUse)
+            GetComponent<Inventory>().UseSelectedItem(this);
         
         // Shares the object with curAttribs, so the bars show max equal to current.
         finalAttribs = curAttribs;

@@ -25,13 +25,13 @@ public class TerminalActivator : MonoBehaviour {
 
 	// Включился ли видеомагнитофон и был ли он уже использован
 	public bool IsUsed() {
-		// Reports true only after the cut-in has finished (stage 2 was reached) and alreadyUsed is
-		// set; nothing shown here sets alreadyUsed, so this stays false while that holds.
+		// Reports true only while the cut-in is in stage 2 (the camera going back) after it was used.
 		return (stage == 2) && alreadyUsed;
 	}
 	
 	// Служебная процедура первичной инициализации
 	private void Casting() {
+		playerObject = FindObjectOfType<PlayerControl>();
 	}
 	
 	void Start () {
@@ -43,9 +43,7 @@ public class TerminalActivator : MonoBehaviour {
 		}
 		// Устанавливаем начальные значения переменных
 		stage = 0; time = 0.0f;
-		// playerObject starts null and nothing shown here assigns it, so the trigger handlers,
-		// OnUse and the stage 1 return path all dereference it and depend on it being set before
-		// they run.
+		// playerObject is set by Casting() below, before any trigger handler runs.
 		playerObject = null;
 		// И если есть текст, то задаём ему состояние и размер
 		if( textMesh != null ) {
@@ -123,6 +121,11 @@ public class TerminalActivator : MonoBehaviour {
 	private void OnTriggerStay( Collider collider ) {
 		// Если уже активирован в прошлый раз, то и сейчас можно не обрабатывать 
 		if( this.enabled && stage == 0 && !alreadyUsed && collider.gameObject.CompareTag("Player") ) {
+			// Запускаем заставку по кнопке использования, или сразу, если действие игрока не нужно
+			if( !isNeedActive || playerObject.isActionUse() ) {
+				OnUse();
+				alreadyUsed = true;
+			}
 		}
 	}
 	

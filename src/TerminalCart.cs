@@ -71,6 +71,9 @@ public class TerminalCart : ButtonActivable {
 
 	// Нахождение коллайдера возле терминала
 	private void OnTriggerStay( Collider collider ) {
+		if( collider.CompareTag("Player") && PlayerControl.PC.isActionUse() ) {
+			OnUse();
+		}
 	}
 	
 	// Обработка коллайдера, когда игрок прикоснулся к терминалу на расстоянии активации
