@@ -60,7 +60,11 @@ public class AutoDoor : MonoBehaviour
             {
                 // Keys are only checked, not taken, so the same keys can open several doors.
                 if ((int)curentKeys >= nKeyToUnlock)
+                {
+                    // Counted as had, so Update keeps the door open.
+                    nKeyHave = nKeyToUnlock;
                     return true;
+                }
             }
         }
         return false;
@@ -130,11 +134,16 @@ public class AutoDoor : MonoBehaviour
 		{
 			if (collider.gameObject.CompareTag("Player"))
 			{
+				if (soundPoint != null)
+				{
+					soundPoint.clip = sndOpening;
+					soundPoint.Play();
+				}
 			}
 		}
 	}
     /// <summary>
-    /// The opening sound plays when the player leaves the trigger, not on entry.
+    /// The closing sound plays when the player leaves an unlocked door; the opening one on entry.
     /// </summary>
     void OnTriggerExit(Collider collider)
     {
@@ -144,7 +153,7 @@ public class AutoDoor : MonoBehaviour
             {
                 if (soundPoint != null)
                 {
-                    soundPoint.clip = sndOpening;
+                    soundPoint.clip = sndClosed;
                     soundPoint.Play();
                 }
             }

@@ -80,6 +80,8 @@ public class ItemMaster : MonoBehaviour {
     /// </summary>
     public int RegItemDescription(ItemDesc desc)
     {
+        desc.itemID = nextItemIndex;
+        desc.recalcFalgs();
         itemList.Add(desc);
         nextItemIndex++;
         return nextItemIndex - 1;

@@ -81,8 +81,8 @@ public class PlayerControl : MonoBehaviour {
         // Faces away from the input direction, so the model's back points along travel.
         transform.LookAt(transform.position - direction, Vector3.up);
 
-        // Clears the attack flag while still inside the active window after an attack.
-        if (!(Time.time > (attackDelayActive + timeAttack)))
+        // Clears the attack flag once the active window after an attack is over.
+        if (Time.time > (attackDelayActive + timeAttack))
             bAttacking = false;
 
         if (Input.GetAxis("Fire1") > 0 && (Time.time > attackDelay + timeAttack))

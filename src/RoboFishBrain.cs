@@ -38,8 +38,7 @@ public class RoboFishBrain : MonoBehaviour {
         }
 
         Vector3 p = transform.position;
-        // The bob is multiplied by deltaTime, so its height depends on frame rate.
-        p.y = beginPos.y + maxYShift*Time.deltaTime;
+        p.y = beginPos.y + maxYShift;
         transform.position = p;
     }
 }
