@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -39,6 +40,34 @@ public abstract class LevelTests
         player.goWeaponFx.transform.parent = go.transform;
         return player;
     }
+
+    protected static void Give(PlayerControl player, string codeName, int count = 1)
+    {
+        for (int n = 0; n < count; n++) Bag(player).AddItem(ItemMaster.instance.GetItemByName(codeName));
+    }
+
+    protected static GameObject Child(GameObject parent, string name, Vector3 localPosition = default)
+    {
+        GameObject child = new GameObject(name);
+        child.transform.parent = parent.transform;
+        child.transform.localPosition = localPosition;
+        return child;
+    }
+
+    protected static FollowObject MainCamera()
+    {
+        GameObject go = new GameObject("Camera") { tag = "MainCamera" };
+        go.AddComponent<Camera>();
+        FollowObject follow = go.AddComponent<FollowObject>();
+        follow.smooth = 50;
+        follow.enabled = false;
+        return follow;
+    }
+
+    protected static bool Drawn(string text) => Host.Drawn.Any(box => box.text == text);
+
+    protected static void Near(Vector3 expected, Vector3 actual, float within = 0.05f) =>
+        Assert.True(Vector3.Distance(expected, actual) < within, $"expected {expected}, got {actual}");
 
     protected static Inventory Bag(PlayerControl player) => player.GetComponent<Inventory>();
 
