@@ -190,7 +190,7 @@ public class DoorTests : LevelTests
         WorldButton latch = Button(new Vector3(10, 0, 0), latched.gameObject, hold: false);
         Button(new Vector3(30, 0, 0), pressed.gameObject, hold: true);
         Thing("Barrel", new Vector3(30, 0.5f, 0), trigger: false, tag: "HeavyItem");
-        WorldButton unpowered = Button(new Vector3(50, 0, 0), powerless.gameObject, hold: true);
+        WorldButton unpowered = Button(new Vector3(50, 0, 0), powerless.gameObject, hold: false);
         unpowered.battery = Socket(new Vector3(50, 0, 20), full: false);
 
         Walk(player, latch.transform.position);
