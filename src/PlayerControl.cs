@@ -90,8 +90,7 @@ public class PlayerControl : MonoBehaviour {
             timeAttack = Time.time;
             bAttacking = true;
         }
-        if (IsGrounded())
-            bOnGround = true;
+        bOnGround = IsGrounded();
 
         if (canJump && bOnGround && Input.GetButton("Jump"))
         {

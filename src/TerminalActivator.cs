@@ -107,13 +107,12 @@ public class TerminalActivator : MonoBehaviour {
 		camShow.enabled = true;			// Центрируем камеру на видеомагнитофоне
 		camShow.target = transformShowPoint;// И задаём позицию центровки по точке просмотра
 		stage = 1;							// И активируем стадию просмотра
+		alreadyUsed = true;					// Больше не срабатывает
 		// Resetting time lets a second OnUse during the cut-in start the two second count again.
 		time = 0.0f;
 		// Проигрываем звук
 		if( clipUse != null ) {
-			// Played at the world origin rather than at the terminal, so its volume does not
-			// depend on how far the listener is from this object.
-			AudioSource.PlayClipAtPoint( clipUse, Vector3.zero );
+			AudioSource.PlayClipAtPoint( clipUse, transform.position );
 		}
 	}
 	
@@ -124,7 +123,6 @@ public class TerminalActivator : MonoBehaviour {
 			// Запускаем заставку по кнопке использования, или сразу, если действие игрока не нужно
 			if( !isNeedActive || playerObject.isActionUse() ) {
 				OnUse();
-				alreadyUsed = true;
 			}
 		}
 	}

@@ -19,6 +19,10 @@ public class TerminalCart : ButtonActivable {
 		// switching off also cancels a pending request.
 		enabled = active;
 		call = active;
+		// A disabled terminal gets no Update, so its off state is shown here.
+		if( !active && textMesh != null ) {
+			textMesh.text = "Отключен\n";
+		}
 	}
 
 	// Start is called before the first frame update

@@ -94,7 +94,8 @@ public class WorldButton : MonoBehaviour {
 		if( collider.CompareTag("Player") || collider.CompareTag("HeavyItem") ) {
 			if(bNeedHold) {
 				// Any one tagged object leaving clears contact, even if others are still on the
-				// button; OnTriggerStay sets it back on the next physics step.
+				// button; OnTriggerStay sets it back, and switches the target on again, on the next
+				// physics step.
 				bContact = false;
 			}
 			// For toggle buttons bContact stays true, so leaving sends true again.
@@ -112,10 +113,10 @@ public class WorldButton : MonoBehaviour {
 		// Если прикоснулись игроком или 'разрушительным объектом' (бочка и т.п.), то активируем выбраный объект
 		if( collider.CompareTag("Player") || collider.CompareTag("HeavyItem") ) {
 			// Или активируем меняя состояние на прикоснулись
-			if(bNeedHold) {
-				// Restores contact after another tagged object has left; a Stay by itself never
-				// sends a message.
+			if(bNeedHold && !bContact) {
+				// Restores contact after another tagged object has left, and with it the target.
 				bContact = true;
+				ContactSendMessage();
 			}
 		}
 	}

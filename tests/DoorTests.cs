@@ -177,7 +177,12 @@ public class DoorTests : LevelTests
         Assert.True(platform.enabled);
         Assert.True(button.buttonHead.transform.localPosition.y < 0.01f);
 
-        Walk(player, Vector3.zero, 50);
+        GameObject barrel = Thing("Barrel", new Vector3(10, 0.5f, 0), trigger: false, tag: "HeavyItem");
+        Walk(player, Vector3.zero, 5);
+        Assert.True(platform.enabled);
+
+        barrel.SetActive(false);
+        Host.RunFrames(50);
         Assert.False(platform.enabled);
         Assert.True(button.buttonHead.transform.localPosition.y > 0.49f);
     }

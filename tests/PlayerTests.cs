@@ -59,8 +59,12 @@ public class PlayerTests : LevelTests
         Assert.Equal(new Vector3(4, 0, 0), player.GetComponent<Rigidbody>().velocity);
         Near(new Vector3(-1, 0, 0), player.transform.forward);
 
+        Walk(player, new Vector3(0, 5, 0), 1);
         Host.SetAxis("Jump", 1);
         Host.RunFrames();
+        Assert.Equal(0, player.GetComponent<Rigidbody>().velocity.y);
+
+        Walk(player, Vector3.zero, 1);
         Vector3 velocity = player.GetComponent<Rigidbody>().velocity;
         Assert.Equal(Mathf.Sqrt(2 * 5 * 9.81f), velocity.y, 3);
         Assert.Equal(2, velocity.x);

@@ -115,6 +115,22 @@ public class WorldTests : LevelTests
     }
 
     [Fact]
+    public void CutInStartedByAnotherClassIsUsedToo()
+    {
+        MainCamera();
+        PlayerControl player = Player(Vector3.zero);
+        TerminalActivator terminal = CutIn(new Vector3(10, 0, 0), needsAction: true);
+        Host.RunFrames();
+
+        terminal.OnUse();
+        Host.RunFrames(500);
+        Walk(player, terminal.transform.position);
+
+        Assert.True(player.enabled);
+        Assert.False(Drawn("Использовать\n(Е)"));
+    }
+
+    [Fact]
     public void CutInWithoutActionStartsWhenThePlayerStepsIn()
     {
         FollowObject camera = MainCamera();
