@@ -66,10 +66,10 @@ public class PlayerControl : MonoBehaviour {
         // Shares the object with curAttribs, so the bars show max equal to current.
         finalAttribs = curAttribs;
  
-        float vAxis = Input.GetAxis("Horizontal");
-        float hAxis = Input.GetAxis("Vertical");
+        float hAxis = Input.GetAxis("Horizontal");
+        float vAxis = Input.GetAxis("Vertical");
 
-        Vector3 direction = new Vector3(vAxis, 0, hAxis);
+        Vector3 direction = new Vector3(hAxis, 0, vAxis);
 
         direction.Normalize();
 
