@@ -43,15 +43,15 @@ public class AutoDoor : MonoBehaviour
 			return true;
 		}
         Inventory playerInv = PlayerControl.PC.gameObject.GetComponent<Inventory>();
-        uint curentKeys;
+        uint currentKeys;
         int keyIndex = ItemMaster.instance.GetItemByName("Key");
-        if (playerInv.GetItemCount(keyIndex, out curentKeys))
+        if (playerInv.GetItemCount(keyIndex, out currentKeys))
         {
             if (bTakenKaysForOpen)
             {
                 // Deposits only what is still missing, e.g. need 3, have 1 deposited, carrying 5:
                 // removes 2.
-                int keysNeed = Mathf.Min((int)curentKeys, nKeyToUnlock - nKeyHave);
+                int keysNeed = Mathf.Min((int)currentKeys, nKeyToUnlock - nKeyHave);
                 int slotContainsKeys = playerInv.ItemAlreadyExist(keyIndex);
                 if (playerInv.RemoveItemFromSlot(slotContainsKeys, keysNeed))
                     nKeyHave += keysNeed;
@@ -59,7 +59,7 @@ public class AutoDoor : MonoBehaviour
             else
             {
                 // Keys are only checked, not taken, so the same keys can open several doors.
-                if ((int)curentKeys >= nKeyToUnlock)
+                if ((int)currentKeys >= nKeyToUnlock)
                 {
                     // Counted as had, so Update keeps the door open.
                     nKeyHave = nKeyToUnlock;

@@ -49,7 +49,7 @@ public class Inventory : MonoBehaviour {
     /// <summary>
     /// Full recount from the slots; AddItem instead adds weight step by step.
     /// </summary>
-    void RecalculateWeigth()
+    void RecalculateWeight()
     {
         currentInventoryWeight = 0;
         ItemDesc item = null;
@@ -153,7 +153,7 @@ public class Inventory : MonoBehaviour {
                     itemList[item_slot].count -= (uint)count;
             }
 
-            RecalculateWeigth();
+            RecalculateWeight();
 
             // Keeps the selection inside the list; with an empty list it becomes 0.
             currentSelectedSlot = Mathf.Clamp(currentSelectedSlot, 0, itemList.Count - 1);

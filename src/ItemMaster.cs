@@ -25,7 +25,7 @@ public class ItemDesc
     /// <summary>
     /// Rebuilds flags from the bools, dropping any flags set directly.
     /// </summary>
-    public void recalcFalgs()
+    public void recalcFlags()
     {
         flags = ItemFlag.NULL;
         if (bItemUsable) flags |= ItemFlag.USABLE;
@@ -81,7 +81,7 @@ public class ItemMaster : MonoBehaviour {
     public int RegItemDescription(ItemDesc desc)
     {
         desc.itemID = nextItemIndex;
-        desc.recalcFalgs();
+        desc.recalcFlags();
         itemList.Add(desc);
         nextItemIndex++;
         return nextItemIndex - 1;
@@ -96,7 +96,7 @@ public class ItemMaster : MonoBehaviour {
         foreach (ItemDesc item in itemList)
         {
             item.itemID = nextItemIndex;
-            item.recalcFalgs();
+            item.recalcFlags();
             nextItemIndex++;
         }
     }

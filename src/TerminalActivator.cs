@@ -71,8 +71,8 @@ public class TerminalActivator : MonoBehaviour {
 				// Меняем состояние объекта-видеомагнитофона на основе таймера, если уже какое-то время запущена стадия 1
 				if( time >= 1.0f ) {
 					// Called on every frame from one second to two seconds, not once; anything
-					// placed in ActiveteObject has to tolerate repeated calls.
-					ActiveteObject();
+					// placed in ActivateObject has to tolerate repeated calls.
+					ActivateObject();
 					// И если прошло 2 секунды, то возвращаем камеру к игроку
 					if( time >= 2.0f ) {
 						// Retargeting to the player sends the camera back, and TargetGoal() gates
@@ -96,7 +96,7 @@ public class TerminalActivator : MonoBehaviour {
 	}
 	
 	// Активация объекта во время заставки
-	private void ActiveteObject() {
+	private void ActivateObject() {
 	}
 	
 	// Интерфейс для активации видеомагнитофона со стороны других классов (например, InputActivator)
